@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Unit : MonoBehaviour {
+	
+	public virtual void OnStun (bool active) {
+		
+	}
+	
+}
