@@ -54,4 +54,26 @@ public class GameTests : IDisposable
         Frames(1, KeyCode.D);
         Assert.Equal(5 * 0.25f, Scene.player.transform.position.x);
     }
+
+    [Fact]
+    public void AHeldEffectReceivedAgainStacksRestartsOrIsAddedAgain ()
+    {
+        Frames(1, KeyCode.T);
+        Frames(4);
+        Frames(1, KeyCode.T);                       // stackable: Poison Slow 0.5 × 0.5, and 3 s from now
+        Assert.Equal(5 * 0.5 * 0.5, Scene.attr.moveSpeed);
+        Frames(12);
+        Assert.Equal(new[] { "Poison" }, Held());
+        Frames(2);
+        Assert.Empty(Held());
+
+        Frames(1, KeyCode.Y);
+        Frames(2);
+        Scene.player.Tests2();                      // neither stackable nor independent: 1 s from now, held once
+        Frames(4);
+        Assert.Equal(new[] { "Shock" }, Held());
+        shock.independent = true;
+        Scene.player.Tests2();
+        Assert.Equal(new[] { "Shock", "Shock" }, Held());
+    }
 }

@@ -127,7 +127,14 @@ public class StatusEffect : Effect {
 
     public virtual void Stack ()
     {
-        
+        foreach (EffectNumber en in GetEffectsNumber()) {
+            if (!en.permanent)
+                en.StackValue();
+        }
+
+        RefreshDuration();
+
+        manager.ReapplyTemporaryEffects();
     }
 	
 	public virtual void RefreshDuration ()
