@@ -10,8 +10,9 @@ string line;
 while ((line = Console.ReadLine()) != null) {
     var keys = new List<KeyCode>();
     foreach (string word in line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)) {
-        if (Enum.TryParse(word, true, out KeyCode key) && Enum.IsDefined(key))
-            keys.Add(key);
+        string name = Enum.GetNames<KeyCode>().FirstOrDefault(n => n.Equals(word, StringComparison.OrdinalIgnoreCase));
+        if (name != null)
+            keys.Add(Enum.Parse<KeyCode>(name));
         else
             Console.Error.WriteLine(word + " is no key");
     }
