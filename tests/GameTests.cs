@@ -79,8 +79,17 @@ public class GameTests : IDisposable
         Frames(2);
         Assert.Empty(Held());
 
+        var copy = new GameObject("Shock copy").AddComponent<StatusEffect>();
+        copy.durationType = StatusEffectDurationType.TIME;
+        copy.duration = 0.1f;
+        copy.setID(shock.getID());
+        shock.independent = true;
         Frames(1, KeyCode.Y);
+        Scene.manager.OnStatusEffectReceive(copy);  // independent: a copy with Shock's id is added again, and leaves first
         Frames(2);
+        Assert.Equal(new[] { "Shock" }, Held());
+        Assert.True(shock);
+        shock.independent = false;
         Scene.player.Tests2();                      // neither stackable nor independent: 1 s from now, held once
         Frames(4);
         Assert.Equal(new[] { "Shock" }, Held());

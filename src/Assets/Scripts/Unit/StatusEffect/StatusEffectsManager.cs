@@ -50,7 +50,7 @@ public class StatusEffectsManager : MonoBehaviour {
 		} else {
 			_lock = true;
 			for (var i = 0; i < statusEffects.Count; i++) {
-				if (statusEffects[i].getID() == deadSE.getID()) {
+				if (statusEffects[i] == deadSE) {
 					Debugger.instance.Log(this.gameObject, "Removed " + deadSE);
 					statusEffects[i].OnRemoveFromManager();
 					statusEffects.RemoveAt(i);
