@@ -164,7 +164,7 @@ public class StatusEffect : Effect {
 		foreach (Effect e in myEffects) {
 			EffectNumber fx = e as EffectNumber;
 			if (fx) {
-				enList.Add((EffectNumber)e);
+				enList.Add(fx);
 			}
 		}
 		return enList;
@@ -176,7 +176,7 @@ public class StatusEffect : Effect {
 		foreach (Effect e in myEffects) {
 			EffectBoolean fx = e as EffectBoolean;
 			if (fx) {
-				ebList.Add((EffectBoolean)e);
+				ebList.Add(fx);
 			}
 		}
 		return ebList;
@@ -188,7 +188,7 @@ public class StatusEffect : Effect {
 		foreach (Effect e in myEffects) {
 			StatusEffect fx = e as StatusEffect;
 			if (fx) {
-				seList.Add((StatusEffect)e);
+				seList.Add(fx);
 			}
 		}
 		return seList;
